@@ -61,7 +61,7 @@ public class AnimationController : MonoBehaviour {
 			Destroy(go);
 		}
 
-		if(GameController.current._state == GameController.GameState.Play){
+		if(GameController.current._state == GameController.GameState.Default){
 			GameController.current._activeItem.GetComponent<Cell>().ActivateItem();	
 			GameController.current._activeItem.GetComponent<Cell>().incrementCount();
 			List<GameObject> tmp = LevelController.GetLevelController()._cells.Where(t => { bool f = true; return t.GetComponent<Cell>()._isEmpty == f; }).ToList();

@@ -42,7 +42,9 @@ public class CompletedController : MonoBehaviour
 
     public void RateController()
     {
-        
+        clickSound();
+        GlobalController.current.RateGame();
+        analyticController.rate();
     }
 
     public void ShareController()

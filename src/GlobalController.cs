@@ -92,7 +92,7 @@ public class GlobalController : MonoBehaviour {
 
 
     public void RestorePurchase() {
-        
+        PurchaseHandler.current.RestorePurchases();
     }
     
     public void CheckPurchase(string purchaseName) {

@@ -29,7 +29,7 @@ public class HelpHandController : MonoBehaviour
     public void StartDragAndDropHelpCountdown()
     {
         Debug.LogError("StartDragAndDropHelpCountdown");
-        if (GameController.current._state == GameController.GameState.WAIT)
+        if (GameController.current._state == GameController.GameState.Default)
         {
             if (_dragAndDropHelpCountdownCoroutine != null)
             {

@@ -33,6 +33,7 @@ public class analyticController : MonoBehaviour {
     }
 
     public static void buyPremium(){
+        Analytics.CustomEvent("buyPremium");
     }
     public static void buyCoin(string key){
         Dictionary<string, object> dict = new Dictionary<string, object>();
@@ -49,6 +50,7 @@ public class analyticController : MonoBehaviour {
         Analytics.CustomEvent("ClickKickStarter");
     }
     public static void MoreGame(string text=""){
+        Analytics.CustomEvent("MoreGame");
     }
 
     public static void buyItem(string lvlName, string count){

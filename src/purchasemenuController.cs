@@ -107,7 +107,8 @@ public class purchasemenuController : MonoBehaviour {
         itemId,
         i,
         limit ? count : 999,
-        limit
+        limit,
+        false
     );
     
     Saver.SaveGameState();

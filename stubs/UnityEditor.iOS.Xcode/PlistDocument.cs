@@ -1,0 +1,102 @@
+// Stand-in for UnityEditor.iOS.Xcode's PlistDocument, not Unity's own code: ReadFromString hands the XML
+// plist text on to the NuGet package plist-cil and turns its objects into PlistElements.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Claunia.PropertyList;
+
+namespace UnityEditor.iOS.Xcode
+{
+    public class PlistDocument
+    {
+        public PlistElementDict root;
+
+        public PlistDocument() { root = new PlistElementDict(); }
+
+        /// <summary>Parses plist text whose top element is a dictionary; throws if it is not a valid plist.</summary>
+        public void ReadFromString(string text)
+        {
+            var top = PropertyListParser.Parse(Encoding.UTF8.GetBytes(text)) as NSDictionary;
+            if (top == null) throw new FormatException("The plist's root is not a dictionary");
+            root = (PlistElementDict)PlistElement.From(top);
+        }
+    }
+
+    public class PlistElement
+    {
+        public int AsInteger() { return ((PlistElementInteger)this).value; }
+        public string AsString() { return ((PlistElementString)this).value; }
+        public bool AsBoolean() { return ((PlistElementBoolean)this).value; }
+        public float AsReal() { return ((PlistElementReal)this).value; }
+        public PlistElementDict AsDict() { return (PlistElementDict)this; }
+        public PlistElementArray AsArray() { return (PlistElementArray)this; }
+
+        internal static PlistElement From(NSObject o)
+        {
+            var dict = o as NSDictionary;
+            if (dict != null)
+            {
+                var result = new PlistElementDict();
+                foreach (var pair in dict) result.values[pair.Key] = From(pair.Value);
+                return result;
+            }
+            var array = o as NSArray;
+            if (array != null)
+            {
+                var result = new PlistElementArray();
+                foreach (var item in array) result.values.Add(From(item));
+                return result;
+            }
+            var number = o as NSNumber;
+            if (number != null)
+            {
+                if (number.isBoolean()) return new PlistElementBoolean(number.ToBool());
+                if (number.isInteger()) return new PlistElementInteger(number.ToInt());
+                return new PlistElementReal(number.floatValue());
+            }
+            var str = o as NSString;
+            if (str != null) return new PlistElementString(str.Content);
+            return new PlistElementString(o == null ? null : o.ToString());
+        }
+    }
+
+    public class PlistElementString : PlistElement
+    {
+        public string value;
+        public PlistElementString(string v) { value = v; }
+    }
+
+    public class PlistElementInteger : PlistElement
+    {
+        public int value;
+        public PlistElementInteger(int v) { value = v; }
+    }
+
+    public class PlistElementBoolean : PlistElement
+    {
+        public bool value;
+        public PlistElementBoolean(bool v) { value = v; }
+    }
+
+    public class PlistElementReal : PlistElement
+    {
+        public float value;
+        public PlistElementReal(float v) { value = v; }
+    }
+
+    public class PlistElementArray : PlistElement
+    {
+        public List<PlistElement> values = new List<PlistElement>();
+    }
+
+    public class PlistElementDict : PlistElement
+    {
+        public IDictionary<string, PlistElement> values = new SortedDictionary<string, PlistElement>();
+
+        public PlistElement this[string key]
+        {
+            get { PlistElement v; return values.TryGetValue(key, out v) ? v : null; }
+            set { values[key] = value; }
+        }
+    }
+}
