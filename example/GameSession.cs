@@ -46,15 +46,25 @@ public class GameSession
         return result + "\n" + State() + Happened();
     }
 
-    /// <summary>An active object by path from a root; names match with or without "(Clone)".</summary>
+    /// <summary>
+    /// An active object by path from a root; names match with or without "(Clone)", and NAME[i]
+    /// is the i-th active one of that name among its siblings.
+    /// </summary>
     public static GameObject Find(string path)
     {
-        var names = path.Trim('/').Split('/');
         IEnumerable<Transform> level = Roots();
         GameObject found = null;
-        foreach (var name in names)
+        foreach (var part in path.Trim('/').Split('/'))
         {
-            found = level.Select(t => t.gameObject).FirstOrDefault(g => g.activeInHierarchy && (g.name == name || g.name == name + "(Clone)"));
+            var name = part;
+            int index = 0;
+            if (part.EndsWith("]") && part.Contains("["))
+            {
+                name = part.Substring(0, part.LastIndexOf('['));
+                int.TryParse(part.Substring(name.Length + 1).TrimEnd(']'), out index);
+            }
+            found = level.Select(t => t.gameObject).Where(g => g.activeInHierarchy && (g.name == name || g.name == name + "(Clone)"))
+                .Skip(index).FirstOrDefault();
             if (found == null) return null;
             level = found.transform.Cast<Transform>();
         }
@@ -106,9 +116,15 @@ public class GameSession
 
     static void Tree(Transform t, string path, StringBuilder sb)
     {
-        if (!t.gameObject.activeInHierarchy) return;
-        path += "/" + t.gameObject.name;
-        sb.AppendLine(path.Substring(1) + (t.gameObject.GetComponent<Button>() != null ? "  [button]" : ""));
+        var go = t.gameObject;
+        if (!go.activeInHierarchy) return;
+        var twins = t.parent == null ? new List<Transform>() : t.parent.Cast<Transform>().Where(s => s.gameObject.activeInHierarchy && s.gameObject.name == go.name).ToList();
+        path += "/" + go.name + (twins.Count > 1 ? "[" + twins.IndexOf(t) + "]" : "");
+        var image = go.GetComponent<Image>();
+        var text = go.GetComponent<Text>();
+        sb.AppendLine(path.Substring(1) + (go.GetComponent<Button>() != null ? "  [button]" : "")
+            + (image != null && image.sprite != null && image.sprite.name != go.name ? "  <" + image.sprite.name + ">" : "")
+            + (text != null && !string.IsNullOrEmpty(text.text) ? "  \"" + text.text + "\"" : ""));
         foreach (Transform child in t) Tree(child, path, sb);
     }
 
