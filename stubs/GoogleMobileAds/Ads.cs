@@ -13,8 +13,6 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize MediumRectangle = new AdSize(300, 250);
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
 
         public int Width { get; private set; }
         public int Height { get; private set; }
@@ -60,7 +58,6 @@ namespace GoogleMobileAds.Api
 
         public void Show() { Engine.Record("ad: admob banner shown"); }
         public void Hide() { Engine.Record("ad: admob banner hidden"); }
-        public void Destroy() { }
     }
 
     public class InterstitialAd
@@ -70,7 +67,6 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId)
@@ -99,7 +95,6 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             Engine.Record("ad: admob interstitial shown");
-            if (OnAdOpening != null) OnAdOpening(this, EventArgs.Empty);
             loaded = false;
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }

@@ -26,10 +26,6 @@ namespace UnityEditor.iOS.Xcode
     {
         public int AsInteger() { return ((PlistElementInteger)this).value; }
         public string AsString() { return ((PlistElementString)this).value; }
-        public bool AsBoolean() { return ((PlistElementBoolean)this).value; }
-        public float AsReal() { return ((PlistElementReal)this).value; }
-        public PlistElementDict AsDict() { return (PlistElementDict)this; }
-        public PlistElementArray AsArray() { return (PlistElementArray)this; }
 
         internal static PlistElement From(NSObject o)
         {
@@ -40,20 +36,8 @@ namespace UnityEditor.iOS.Xcode
                 foreach (var pair in dict) result.values[pair.Key] = From(pair.Value);
                 return result;
             }
-            var array = o as NSArray;
-            if (array != null)
-            {
-                var result = new PlistElementArray();
-                foreach (var item in array) result.values.Add(From(item));
-                return result;
-            }
             var number = o as NSNumber;
-            if (number != null)
-            {
-                if (number.isBoolean()) return new PlistElementBoolean(number.ToBool());
-                if (number.isInteger()) return new PlistElementInteger(number.ToInt());
-                return new PlistElementReal(number.floatValue());
-            }
+            if (number != null && number.isInteger()) return new PlistElementInteger(number.ToInt());
             var str = o as NSString;
             if (str != null) return new PlistElementString(str.Content);
             return new PlistElementString(o == null ? null : o.ToString());
@@ -72,31 +56,8 @@ namespace UnityEditor.iOS.Xcode
         public PlistElementInteger(int v) { value = v; }
     }
 
-    public class PlistElementBoolean : PlistElement
-    {
-        public bool value;
-        public PlistElementBoolean(bool v) { value = v; }
-    }
-
-    public class PlistElementReal : PlistElement
-    {
-        public float value;
-        public PlistElementReal(float v) { value = v; }
-    }
-
-    public class PlistElementArray : PlistElement
-    {
-        public List<PlistElement> values = new List<PlistElement>();
-    }
-
     public class PlistElementDict : PlistElement
     {
         public IDictionary<string, PlistElement> values = new SortedDictionary<string, PlistElement>();
-
-        public PlistElement this[string key]
-        {
-            get { PlistElement v; return values.TryGetValue(key, out v) ? v : null; }
-            set { values[key] = value; }
-        }
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine.Advertisements
     {
         static bool initialized;
 
-        public static bool isInitialized { get { return initialized; } }
-
         public static void Initialize(string gameId, bool testMode)
         {
             initialized = true;

@@ -66,16 +66,12 @@ namespace UnityEngine.Purchasing
     {
         public decimal localizedPrice { get; private set; }
         public string localizedPriceString { get; private set; }
-        public string localizedTitle { get; private set; }
         public string localizedDescription { get; private set; }
-        public string isoCurrencyCode { get; private set; }
 
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        public ProductMetadata(string priceString, string description, decimal localizedPrice)
         {
             localizedPriceString = priceString;
-            localizedTitle = title;
             localizedDescription = description;
-            isoCurrencyCode = currencyCode;
             this.localizedPrice = localizedPrice;
         }
     }
@@ -107,11 +103,6 @@ namespace UnityEngine.Purchasing
         {
             return items.FirstOrDefault(p => p.definition.id == id)
                 ?? items.FirstOrDefault(p => p.definition.storeSpecificId == id);
-        }
-
-        public Product WithStoreSpecificID(string id)
-        {
-            return items.FirstOrDefault(p => p.definition.storeSpecificId == id);
         }
     }
 
@@ -158,11 +149,6 @@ namespace UnityEngine.Purchasing
             return new ConfigurationBuilder();
         }
 
-        public ConfigurationBuilder AddProduct(string id, ProductType type)
-        {
-            return AddProduct(id, type, null);
-        }
-
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             // The game is built for Android, so the Google Play id is the store-specific one.
@@ -186,7 +172,7 @@ namespace UnityEngine.Purchasing
                 var def = builder.products[i];
                 decimal price = 0.99m + i;
                 string priceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
-                items[i] = new Product(def, new ProductMetadata(priceString, def.id, def.id, "USD", price));
+                items[i] = new Product(def, new ProductMetadata(priceString, def.id, price));
             }
             var store = new Store(listener, new ProductCollection(items));
             listener.OnInitialized(store, store);
