@@ -81,11 +81,12 @@ namespace UnityEngine
         {
             time += deltaTime;
             phase++;
+            Input.down = touchNow;
+            touchNow = false;
             foreach (var mb in behaviours.ToList())
                 if (mb.awoken && !mb.started && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
             foreach (var mb in behaviours.ToList())
                 if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
-            Input.down = touchNow; touchNow = false;
             foreach (var c in coroutines.ToList()) c.Tick(false);
             foreach (var a in animators.ToList()) if (a && a.isActiveAndEnabled) a.Tick();
             phase++;
