@@ -91,6 +91,7 @@ public class GameSession
     /// <summary>Drags the ingredient of a shelf cell onto the cauldron.</summary>
     public string Drop(int cell)
     {
+        Engine.Frame();
         var level = LevelController.GetLevelController();
         if (cell < 0 || cell >= level._cells.Count) return "no cell " + cell;
         if (GameController.current.blockPanel.activeInHierarchy) return "the game is busy";

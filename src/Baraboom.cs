@@ -14,6 +14,8 @@ public class Baraboom : MonoBehaviour {
 		_self.SetActive(false);
         if(LevelController.GetLevelController()._disabledIemsList.Count == 0) {
 			Saver.clearSave(MenuScene._levelNumber);
+			MenuScene._createNewLvl = true;
+			MenuScene._isLoad = false;
 			switch(MenuScene._levelNumber) {
 				case MenuScene.LevelNumber.Level1:
 				case MenuScene.LevelNumber.Level2:
