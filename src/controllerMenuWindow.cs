@@ -112,6 +112,7 @@ public class controllerMenuWindow : MonoBehaviour
 
     public void KikstarterClick() {
         kickstarterController.instance().OpenKickStartetBanner();
+        analyticController.kickStarterClick();
 
         MusicSoundController.current.PlaySound(MusicSoundController.current.clickBtn);
     }

@@ -165,6 +165,7 @@ public class purchasemenuController : MonoBehaviour {
       if (newItem.getCost() <= coinsController.Instance().getCoint()) {
         addItemToCells(newItem.getId(), newItem.getCount(), _gameMod == gameMod.limetedItem);
         coinsController.Instance().DelCoint(newItem.getCost());
+        analyticController.buyItem(MenuScene._levelNumber.ToString(), newItem.getCount().ToString());
 
         //items open, пожно купить
         if (LevelController.GetLevelController().unlockItem.Contains(newItem.getId()) && _gameMod == gameMod.limetedItem
