@@ -43,7 +43,7 @@ public class GlobalController : MonoBehaviour {
         DateTime firstRun = Convert.ToDateTime(PlayerPrefs.GetString(firstRunData));
         if (DateTime.Now - firstRun < new TimeSpan(delayAdsFirst * 10000000L))
             return -1;
-        if (DateTime.Now - firstRun < new TimeSpan(delayOneDay * 10000000L))
+        if (DateTime.Now - firstRun < TimeSpan.FromMinutes(delayOneDay))
             return delayBetweenInterstitialAd * 2;
         return delayBetweenInterstitialAd;
     }
