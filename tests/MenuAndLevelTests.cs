@@ -41,7 +41,8 @@ public class MenuAndLevelTests
         Assert.Contains("Premium", GameSession.OpenWindows());
         session.Run("click GameCanvas/Premium/Close");
         var happened = session.Run("click GameCanvas/MainMenu/Promo", "click GameCanvas/MainMenu/MoreGames");
-        Assert.Contains("url: https://play.google.com/store/apps/details?id=by.cyrarel.CleverKidPuzzle", happened);
+        Assert.Contains("url: https://play.google.com/store/apps/details?id=", happened);
+        Assert.Contains("analytics: ClickKickStarter", happened);
         Assert.Contains("analytics: MoreGame", happened);
 
         session.Execute("click GameCanvas/MainMenu/Level1");

@@ -119,6 +119,9 @@ public class ShopAndServiceTests
         output += session.Run("click " + Shop + "Tabs/TabCoins");
         Assert.Null(GameSession.Find(Shop + "ItemsContent"));
         Assert.Equal(6, Tiles("Coins").Count);
+        Assert.Null(GameSession.Find(Shop + "CoinsContent/Left"));
+        output += session.Run("click " + Shop + "CoinsContent/Right");
+        Assert.NotNull(GameSession.Find(Shop + "CoinsContent/Left"));
         output += session.Run("click " + Shop + "Tabs/TabItems");
         Assert.Null(GameSession.Find(Shop + "CoinsContent"));
 
