@@ -126,7 +126,7 @@ namespace UnityEngine
 
         static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            return type.GetFields(Fields).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized);
+            return type.GetFields(Fields).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)));
         }
 
         public static string ToJson(object obj) { return Write(obj, obj.GetType()).ToJsonString(); }
