@@ -11,19 +11,11 @@ using Xunit;
 
 public class MenuAndLevelTests
 {
-    /// <summary>PlayerPrefs entries of a saved level: the hidden items and the shelf items (cells 0, 1, ...).</summary>
-    static string Save(int level, int[] hidden, int[] shelf, int count)
-    {
-        var p = "level" + level + "_";
-        var keys = new List<string> { $"\"{p}DisableItemsCount\": {hidden.Length}", $"\"{p}isCountEnabled\": {(level > 1 ? 1 : 0)}" };
-        keys.AddRange(hidden.Select((h, i) => $"\"{p}DisableItem_{i}\": {h}"));
-        keys.AddRange(shelf.Select((id, i) => $"\"{p}cell_{i}\": "
-            + JsonSerializer.Serialize(JsonSerializer.Serialize(new { _itemId = id, _count = count, _cellId = i, _isEmpty = true }))));
-        return string.Join(", ", keys);
-    }
-
     /// <summary>The last part of a level: one item hidden, all the others on the shelf.</summary>
-    static string LastPart(int level) { return Save(level, new[] { 17 }, Enumerable.Range(0, 17).ToArray(), level > 1 ? 1 : 999); }
+    static Dictionary<string, object> LastPart(int level)
+    {
+        return TestGame.SavedLevel(level, Enumerable.Range(0, 17).ToArray(), new[] { 17 }, level > 1 ? 1 : 999);
+    }
 
     static LevelController Level { get { return LevelController.GetLevelController(); } }
 
@@ -77,7 +69,9 @@ public class MenuAndLevelTests
     [Fact]
     public void LeavingALevelSavesAndReportsItAndHomeAndGameOverGoBackToTheMainMenu()
     {
-        var session = TestGame.Start("{\"unlockedLevelsCount\": 3, " + LastPart(3) + "}");
+        var lastPart = LastPart(3);
+        lastPart["unlockedLevelsCount"] = 3;
+        var session = TestGame.Start(lastPart);
         session.Run("click GameCanvas/MainMenu/Level1", "click GameCanvas/SystemMenu/MenuBtn");
         Assert.Contains("Sure", GameSession.OpenWindows());
         var happened = session.Execute("click GameCanvas/Sure/yes");
@@ -102,7 +96,7 @@ public class MenuAndLevelTests
     [Fact]
     public void EachScreenPlaysItsMusicAndNothingPlaysWithSoundOff()
     {
-        var session = TestGame.Start("{" + Save(1, new[] { 15, 16, 17 }, new[] { 0, 1 }, 999) + "}");
+        var session = TestGame.Start(TestGame.SavedLevel(1, new[] { 0, 1 }, new[] { 15, 16, 17 }, 999));
         Assert.Contains("music: bgMenu", GameSession.Happened());
         Assert.Contains("music: bgMain", session.Run("click GameCanvas/MainMenu/Level1", "click GameCanvas/NewLevel/continue"));
         Assert.Contains("music: bgBasement", session.Execute("click GameCanvas/Coins/ItemShop"));
@@ -151,7 +145,7 @@ public class MenuAndLevelTests
     [Fact]
     public void OnePlayThroughReportsStartTipsBuyShareAndRate()
     {
-        var session = TestGame.Start("{" + LastPart(1) + "}");
+        var session = TestGame.Start(LastPart(1));
         UnityPurchasing.Paid = true;
         var happened = session.Run("click GameCanvas/MainMenu/Level1", "click GameCanvas/NewLevel/continue", "click GameCanvas/Help/HelpContent/Stick",
             "click GameCanvas/Coins/CoinShop", "click GameCanvas/Shop/Menu/CoinsContent/Grid/Tile[0]", "click GameCanvas/Shop/Close",

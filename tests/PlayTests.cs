@@ -10,23 +10,6 @@ using Xunit;
 
 public class PlayTests
 {
-    // A saved level N: shelf cells 0.. hold these items (99 each unless counts given).
-    static Dictionary<string, object> Level(int n, int[] shelf, int[] hidden, int[] counts = null)
-    {
-        var prefix = "level" + n + "_";
-        var prefs = new Dictionary<string, object>
-        {
-            [prefix + "DisableItemsCount"] = hidden.Length,
-            [prefix + "isCountEnabled"] = n > 1 ? 1 : 0,
-            [prefix + "first_id"] = shelf[0],
-            [prefix + "second_id"] = shelf[1],
-        };
-        for (int i = 0; i < shelf.Length; i++)
-            prefs[prefix + "cell_" + i] = JsonSerializer.Serialize(new { _itemId = shelf[i], _count = counts?[i] ?? 99, _cellId = i, _isEmpty = true });
-        for (int i = 0; i < hidden.Length; i++) prefs[prefix + "DisableItem_" + i] = hidden[i];
-        return prefs;
-    }
-
     static string Prefs(params Dictionary<string, object>[] parts)
     {
         var all = new Dictionary<string, object> { ["countCointName"] = 10, ["unlockedLevelsCount"] = 3 };
@@ -58,7 +41,7 @@ public class PlayTests
     [Fact]
     public void CookingANewIngredientPutsItOnTheShelfScrolledDownWithTheUpArrow()
     {
-        var session = TestGame.Start(Prefs(Level(1, CookShelf, CookHidden)));
+        var session = TestGame.Start(Prefs(TestGame.SavedLevel(1, CookShelf, CookHidden)));
         Continue(session, 1);
         Assert.NotNull(GameSession.Find("GameCanvas/ScrollView/ArrowBottom"));
         Assert.Null(GameSession.Find("GameCanvas/ScrollView/ArrowTop"));
@@ -84,7 +67,7 @@ public class PlayTests
     [InlineData(3, "cauldron: empty", "sound: boom")]           // hidden result
     public void CookingOutcomesFollowTheTable(int secondCell, string shown, string sound)
     {
-        var session = TestGame.Start(Prefs(Level(1, CookShelf, CookHidden)));
+        var session = TestGame.Start(Prefs(TestGame.SavedLevel(1, CookShelf, CookHidden)));
         Continue(session, 1);
 
         var played = session.Run("drop 0", "drop " + secondCell, "wait 4");
@@ -100,7 +83,7 @@ public class PlayTests
     // Items 0-14 but 1 on the shelf, 15-17 hidden: item0 + item3 = item1 completes the shelf.
     static string OneStepFromUnlock(params (string, object)[] extra)
     {
-        var level = Level(1, new[] { 0 }.Concat(Enumerable.Range(2, 13)).ToArray(), new[] { 15, 16, 17 });
+        var level = TestGame.SavedLevel(1, new[] { 0 }.Concat(Enumerable.Range(2, 13)).ToArray(), new[] { 15, 16, 17 });
         foreach (var (key, value) in extra) level[key] = value;
         return Prefs(level);
     }
@@ -152,7 +135,7 @@ public class PlayTests
     // Items 0-16 but 1 on the shelf, 17 hidden: item0 + item3 = item1 ends the level.
     static string OneStepFromTheEnd(int level)
     {
-        var save = Level(level, new[] { 0 }.Concat(Enumerable.Range(2, 15)).ToArray(), new[] { 17 });
+        var save = TestGame.SavedLevel(level, new[] { 0 }.Concat(Enumerable.Range(2, 15)).ToArray(), new[] { 17 });
         save["unlockedLevelsCount"] = level;
         return Prefs(save);
     }
@@ -262,7 +245,7 @@ public class PlayTests
     [Fact]
     public void AnIngredientWhoseCountReachesZeroLeavesTheShelf()
     {
-        var session = TestGame.Start(Prefs(Level(3, new[] { 0, 3 }, new[] { 15, 16, 17 }, new[] { 1, 3 })));
+        var session = TestGame.Start(Prefs(TestGame.SavedLevel(3, new[] { 0, 3 }, new[] { 15, 16, 17 }, new[] { 1, 3 })));
         Continue(session, 3);
         Assert.Equal("1", Count(0));
 
@@ -286,8 +269,8 @@ public class PlayTests
     [InlineData(3)]
     public void EachLevelContinuesAndSavesUnderItsOwnKeys(int level)
     {
-        var session = TestGame.Start(Prefs(Level(1, new[] { 0, 2 }, new[] { 15, 16, 17 }),
-            Level(2, new[] { 3, 4 }, new[] { 12, 13, 14 }), Level(3, new[] { 5, 6 }, new[] { 9, 10, 11 })));
+        var session = TestGame.Start(Prefs(TestGame.SavedLevel(1, new[] { 0, 2 }, new[] { 15, 16, 17 }),
+            TestGame.SavedLevel(2, new[] { 3, 4 }, new[] { 12, 13, 14 }), TestGame.SavedLevel(3, new[] { 5, 6 }, new[] { 9, 10, 11 })));
         var before = Enumerable.Range(1, 3).Select(n => PlayerPrefs.GetString("level" + n + "_cell_0")).ToList();
         var played = Continue(session, level);
 

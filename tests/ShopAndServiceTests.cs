@@ -17,30 +17,22 @@ using Xunit;
 public class ShopAndServiceTests
 {
     /// <summary>
-    /// PlayerPrefs holding a saved level: the shelf's items in cells 0.., 999 each on level 1 and 5 each
+    /// A saved level: the shelf's items in cells 0.., 999 each on level 1 and 5 each
     /// later, item15-17 hidden, the first two items the start pair, that level unlocked; then extra keys.
     /// </summary>
-    static string Save(int level, int coins, int[] shelf, params (string key, object value)[] extra)
+    static Dictionary<string, object> Save(int level, int coins, int[] shelf, params (string key, object value)[] extra)
     {
-        string p = "level" + level + "_";
-        var prefs = new Dictionary<string, object>
-        {
-            ["countCointName"] = coins, ["unlockedLevelsCount"] = level, [p + "DisableItemsCount"] = 3,
-            [p + "DisableItem_0"] = 15, [p + "DisableItem_1"] = 16, [p + "DisableItem_2"] = 17,
-            [p + "isCountEnabled"] = level > 1 ? 1 : 0, [p + "first_id"] = shelf[0], [p + "second_id"] = shelf[1],
-        };
-        for (int i = 0; i < 18; i++)
-            prefs[p + "cell_" + i] = JsonSerializer.Serialize(new Dictionary<string, object> {
-                ["_itemId"] = i < shelf.Length ? shelf[i] : 0, ["_count"] = i < shelf.Length ? (level > 1 ? 5 : 999) : 0,
-                ["_cellId"] = i, ["_isEmpty"] = i < shelf.Length });
+        var prefs = TestGame.SavedLevel(level, shelf, new[] { 15, 16, 17 }, level > 1 ? 5 : 999);
+        prefs["countCointName"] = coins;
+        prefs["unlockedLevelsCount"] = level;
         foreach (var (key, value) in extra) prefs[key] = value;
-        return JsonSerializer.Serialize(prefs);
+        return prefs;
     }
 
     static (string, object) FirstRun(double minutesAgo) { return ("firstStartData", DateTime.Now.AddMinutes(-minutesAgo).ToString()); }
 
     /// <summary>Starts the game and continues the saved level from the main menu.</summary>
-    static GameSession Continue(int level, string prefs, params string[] settings)
+    static GameSession Continue(int level, IDictionary<string, object> prefs, params string[] settings)
     {
         var session = TestGame.Start(prefs, settings);
         var output = session.Run("click GameCanvas/MainMenu/Level" + level, "click GameCanvas/NewLevel/continue");

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +49,32 @@ public static class TestGame
 
     /// <summary>The game's static fields as the first launch left them, before any scene ran.</summary>
     static Dictionary<FieldInfo, object> launch;
+
+    public static GameSession Start(IDictionary<string, object> prefs, params string[] settings)
+    {
+        return Start(JsonSerializer.Serialize(prefs), settings);
+    }
+
+    /// <summary>
+    /// PlayerPrefs keys of a saved level as Saver writes them: the shelf's items in cells 0.. (the
+    /// first two the start pair) with 99 each, one count for all or a count each, and the hidden items.
+    /// </summary>
+    public static Dictionary<string, object> SavedLevel(int level, int[] shelf, int[] hidden, params int[] counts)
+    {
+        var p = "level" + level + "_";
+        var prefs = new Dictionary<string, object>
+        {
+            [p + "DisableItemsCount"] = hidden.Length, [p + "isCountEnabled"] = level > 1 ? 1 : 0,
+            [p + "first_id"] = shelf[0], [p + "second_id"] = shelf[Math.Min(1, shelf.Length - 1)],
+        };
+        for (int i = 0; i < hidden.Length; i++) prefs[p + "DisableItem_" + i] = hidden[i];
+        for (int i = 0; i < shelf.Length; i++)
+            prefs[p + "cell_" + i] = JsonSerializer.Serialize(new
+            {
+                _itemId = shelf[i], _count = counts.Length == 0 ? 99 : counts[Math.Min(i, counts.Length - 1)], _cellId = i, _isEmpty = true
+            });
+        return prefs;
+    }
 
     /// <summary>Runs commands in order and gives all that they printed.</summary>
     public static string Run(this GameSession session, params string[] commands)
