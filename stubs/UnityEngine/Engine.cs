@@ -28,7 +28,6 @@ namespace UnityEngine
         internal static float time, levelLoadTime, deltaTime = 1f / 30f;
         internal static int phase;
         public static int ActiveScene { get; private set; } = -1;
-        public static bool Quitting;
 
         public static void Record(string line) { Happened.Add(line); }
 

@@ -220,11 +220,6 @@ namespace UnityEngine
         {
             if (routine != null) routine.Stop();
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var c in Engine.coroutines.Where(x => x.owner == this).ToList()) c.Stop();
-        }
     }
 
     public class Transform : Component, IEnumerable
@@ -258,7 +253,6 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {
