@@ -96,8 +96,12 @@ public class MenuAndLevelTests
     [Fact]
     public void EachScreenPlaysItsMusicAndNothingPlaysWithSoundOff()
     {
-        var session = TestGame.Start(TestGame.SavedLevel(1, new[] { 0, 1 }, new[] { 15, 16, 17 }, 999));
+        var saved = TestGame.SavedLevel(1, new[] { 0, 1 }, new[] { 15, 16, 17 }, 999);
+        saved["unlockedLevelsCount"] = 2;
+        var session = TestGame.Start(saved);
         Assert.Contains("music: bgMenu", GameSession.Happened());
+        Assert.Contains("music: bgMain", session.Execute("click GameCanvas/MainMenu/Level2"));
+        session.Run("click GameCanvas/SystemMenu/MenuBtn", "click GameCanvas/Sure/yes");
         Assert.Contains("music: bgMain", session.Run("click GameCanvas/MainMenu/Level1", "click GameCanvas/NewLevel/continue"));
         Assert.Contains("music: bgBasement", session.Execute("click GameCanvas/Coins/ItemShop"));
         Assert.Contains("music: bgMain", session.Execute("click GameCanvas/Shop/Close"));

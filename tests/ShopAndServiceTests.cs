@@ -203,6 +203,7 @@ public class ShopAndServiceTests
         output += ad + session.Run("click OurInterstitial/close");
         Assert.DoesNotContain("OurInterstitial", GameSession.OpenWindows());
         Assert.True(banner.isShow());
+        Assert.Contains("url: https://promo.example/banner", session.Execute("click Canvas/Banner"));
         Assert.DoesNotContain("exception:", output);
     }
 
@@ -323,6 +324,7 @@ public class ShopAndServiceTests
         var output = session.Run("click GameCanvas/MainMenu/Premium");
         Assert.Contains("InternetNotFound", GameSession.OpenWindows());
         Assert.DoesNotContain("Premium", GameSession.OpenWindows());
+        Assert.Contains("internet", GameSession.Find("GameCanvas/InternetNotFound/mainText").GetComponent<Text>().text);
         output += session.Run("click GameCanvas/InternetNotFound/ok");
         Assert.DoesNotContain("InternetNotFound", GameSession.OpenWindows());
 
