@@ -102,6 +102,7 @@ public class AdMob : MonoBehaviour {
 
 	private static void OnAdClose(object sender, EventArgs e) {
         _interstitial.Destroy();
+		_interstitial = null;
 		RequestInterstitial();		
 	}
 

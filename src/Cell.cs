@@ -84,7 +84,7 @@ public class Cell : MonoBehaviour
         GameController.current._activeItem = this;
 
 
-        CandieController.getController().candieController(itemId, count);
+        CandieController.getController().candieController(itemId, _count);
 
 
         return _prefab;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -38,9 +39,9 @@ public class GlobalController : MonoBehaviour {
 
     private int chengeDelayTime() {
         if (!PlayerPrefs.HasKey(firstRunData))
-            PlayerPrefs.SetString(firstRunData, DateTime.Now.ToString());
+            PlayerPrefs.SetString(firstRunData, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
-        DateTime firstRun = Convert.ToDateTime(PlayerPrefs.GetString(firstRunData));
+        DateTime firstRun = Convert.ToDateTime(PlayerPrefs.GetString(firstRunData), CultureInfo.InvariantCulture);
         if (DateTime.Now - firstRun < new TimeSpan(delayAdsFirst * 10000000L))
             return -1;
         if (DateTime.Now - firstRun < TimeSpan.FromMinutes(delayOneDay))

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using System.Linq;
 
 public class helpController : MonoBehaviour
@@ -205,7 +206,7 @@ public class helpController : MonoBehaviour
     private void saveCountHelp()
     {
         PlayerPrefs.SetInt("countHelp", countHelp);
-        PlayerPrefs.SetString("countHelp_Time", DateTime.Now.ToString());
+        PlayerPrefs.SetString("countHelp_Time", DateTime.Now.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt("currSecNewHelp", (int)startTime.TotalSeconds);
     }
 
@@ -218,7 +219,7 @@ public class helpController : MonoBehaviour
             int _countHelp = PlayerPrefs.GetInt("countHelp");
             string countHelpTime = PlayerPrefs.GetString("countHelp_Time");
             int lastTimeTimer = PlayerPrefs.GetInt("currSecNewHelp");
-            DateTime old = Convert.ToDateTime(countHelpTime);
+            DateTime old = Convert.ToDateTime(countHelpTime, CultureInfo.InvariantCulture);
             var totalSec = (long)(System.DateTime.Now - old + new TimeSpan((MaxSecondNewHelpSec - lastTimeTimer) * 10000000L)).TotalSeconds;
 
             Debug.LogError("lastTimeTimer:" + (MaxSecondNewHelpSec - lastTimeTimer));

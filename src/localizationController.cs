@@ -1,8 +1,7 @@
 /*
  * Holds a table of keyed strings, each with Russian, English and German variants and an optional
  * font size, and returns the variant that matches a system language. instance() resolves one
- * shared object: it takes the component from a scene object named localizationController if there
- * is one, otherwise it builds a new object and fills it from a JSON text resource. GetText finds
+ * shared object: it builds it once and fills it from a JSON text resource. GetText finds
  * the entry by key and picks the variant by language. Callers then apply the result to a UI Text
  * with text.Set.
  */
@@ -66,16 +65,10 @@ public class localizationController {
     {
         if (_instance == null)
         {
-            GameObject obj = GameObject.Find("localizationController");
-            if (obj != null)
-                _instance = obj.GetComponent<localizationController>();
-            else
-            {
-                // No scene object was found, so a fresh controller is built and filled from the
-                // resource.
-                _instance = new localizationController();
-                _instance.Load();
-            }
+            // The controller is no component, so no scene object can hold it: a fresh one is
+            // built and filled from the resource.
+            _instance = new localizationController();
+            _instance.Load();
         }
         return _instance;
     }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class tabBtnClick : MonoBehaviour {
 
-  static string selectBtn = string.Empty;
+  static tabBtnClick selectBtn;
   public Sprite selectSprite;
   public Sprite normalSprite;
   public Color selectTexColor;
@@ -17,11 +17,11 @@ public class tabBtnClick : MonoBehaviour {
   {    
     MusicSoundController.current.PlaySound(MusicSoundController.current.clickBtn);
 
-    if(selectBtn != string.Empty)
-      GameObject.Find(selectBtn).GetComponent<tabBtnClick>().setNormalBtn();
+    if(selectBtn != null)
+      selectBtn.setNormalBtn();
 
     setSelectBtn();
-    selectBtn = gameObject.name;   
+    selectBtn = this;   
   }
 
   public void setSelectBtn()

@@ -211,6 +211,7 @@ public class MenuAndLevelTests
     public void LocalizationGivesEachKeyTheCodeAsksForInTheLanguageOrElseEnglish(SystemLanguage system, string language)
     {
         TestGame.Start();
+        new GameObject("localizationController"); // a scene object of that name holds no controller
         var keys = new[] { "basementTab", "bank", "premium", "messagePremium", "btnBuy", "notEnouth", "buyBtn",
             NativeShare.shareKeys.shareGetLvl2, NativeShare.shareKeys.shareLvl3 };
         foreach (var key in keys)

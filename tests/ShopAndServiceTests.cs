@@ -1,6 +1,7 @@
 // Tips, the shop, real-money purchases, ads and the promo server, played through the start program.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -28,7 +29,7 @@ public class ShopAndServiceTests
         return prefs;
     }
 
-    static (string, object) FirstRun(double minutesAgo) { return ("firstStartData", DateTime.Now.AddMinutes(-minutesAgo).ToString()); }
+    static (string, object) FirstRun(double minutesAgo) { return ("firstStartData", DateTime.Now.AddMinutes(-minutesAgo).ToString(CultureInfo.InvariantCulture)); }
 
     /// <summary>Starts the game and continues the saved level from the main menu.</summary>
     static GameSession Continue(int level, IDictionary<string, object> prefs, params string[] settings)
@@ -161,10 +162,13 @@ public class ShopAndServiceTests
         var second = session.Run("drop 0", "drop 1", "wait 4");
         Assert.Contains("sound: createIngredient", second);
         Assert.DoesNotContain("interstitial shown", second);
+        // the closed ad is replaced by a new one, so AdMob fills the next interstitial too
+        var third = session.Run("wait 190", "drop 0", "drop 1", "wait 4");
+        Assert.Contains("ad: admob interstitial shown", third);
 
         var shop = session.Run("click GameCanvas/Coins/ItemShop", "click GameCanvas/Shop/Close");
         Assert.Contains("ad: admob banner shown", shop);
-        Assert.DoesNotContain("exception:", first + second + shop);
+        Assert.DoesNotContain("exception:", first + second + third + shop);
     }
 
     [Fact]
@@ -231,6 +235,23 @@ public class ShopAndServiceTests
     }
 
     [Fact]
+    public void BuyingMoreOfAnIngredientOnTheShelfLightsItsCandleForItsWholeCount()
+    {
+        var prefs = TestGame.SavedLevel(2, new[] { 0, 2, 4 }, new[] { 15, 16, 17 }, 5, 5, 2);
+        prefs["countCointName"] = 10;
+        prefs["unlockedLevelsCount"] = 2;
+        var session = Continue(2, prefs);
+        Assert.NotNull(GameSession.Find("GameCanvas/Candles/Candle4/FireYellow"));
+
+        var output = session.Run("click GameCanvas/Coins/ItemShop");
+        output += session.Run("click " + Tile("Items", 4));
+        Assert.Contains("2:item4x3", GameSession.State());
+        Assert.NotNull(GameSession.Find("GameCanvas/Candles/Candle4/FireBlue"));
+        Assert.Null(GameSession.Find("GameCanvas/Candles/Candle4/FireYellow"));
+        Assert.DoesNotContain("exception:", output);
+    }
+
+    [Fact]
     public void WithoutEnoughCoinsTipsAndItemsOpenNotEnoughCoinsWhoseOkOpensTheCoinsTab()
     {
         var session = Continue(1, Save(1, 0, new[] { 0, 2 }));
@@ -263,7 +284,7 @@ public class ShopAndServiceTests
         var output = session.Run(Enumerable.Repeat("click GameCanvas/Help/HelpContent/Stick", used).Append("pause").ToArray());
         Assert.Equal(3 - used, PlayerPrefs.GetInt("countHelp"));
 
-        PlayerPrefs.SetString("countHelp_Time", DateTime.Now.AddSeconds(-secondsAway).ToString());
+        PlayerPrefs.SetString("countHelp_Time", DateTime.Now.AddSeconds(-secondsAway).ToString(CultureInfo.InvariantCulture));
         output += session.Run("focus");
         Assert.Equal(tipsAfter, Tips());
         Assert.Equal(tipsAfter.ToString(), GameSession.Find("GameCanvas/Help/HelpContent/HelpText").GetComponent<Text>().text);
@@ -280,6 +301,26 @@ public class ShopAndServiceTests
         var output = session.Run("wait " + secondsPlayed, "drop 0", "drop 1", "wait 4");
         Assert.Contains("sound: createIngredient", output);
         Assert.Equal(shown, output.Contains("ad: admob interstitial shown"));
+    }
+
+    [Fact]
+    public void TimesSavedUnderOneLanguageAreReadUnderAnother()
+    {
+        var saved = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+            var session = Continue(1, Save(1, 0, new[] { 0, 2 }));
+            var output = session.Run("drop 0", "drop 1", "wait 4", "click GameCanvas/Help/HelpContent/Stick", "pause");
+            Assert.True(PlayerPrefs.HasKey("firstStartData"));
+
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            output += session.Run("focus", "drop 0", "drop 1", "wait 4");
+            Assert.Equal(2, Tips());
+            Assert.Matches("shelf: .* 2:item(11|9)x2", GameSession.State());
+            Assert.DoesNotContain("exception:", output);
+        }
+        finally { CultureInfo.CurrentCulture = saved; }
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads (AdMob) SDK, not the real SDK: banners and interstitials load a blank ad
 // at once (or fail with "No fill" when the environment variable GAME_ADMOB_NO_FILL is "1"); Show is recorded
-// and an interstitial closes at once. AdFailedToLoadEventArgs and AdapterStatus are the plug-in files in src/.
+// and an interstitial closes at once; a destroyed one loads no more. AdFailedToLoadEventArgs and AdapterStatus
+// are the plug-in files in src/.
 using System;
 using UnityEngine;
 
@@ -63,7 +64,7 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         readonly string adUnitId;
-        bool loaded;
+        bool loaded, destroyed;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -76,6 +77,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            if (destroyed) return;
             if (AdFill.NoFill)
             {
                 loaded = false;
@@ -99,7 +101,7 @@ namespace GoogleMobileAds.Api
             if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
 
-        /// <summary>Drops the loaded ad; the game loads into the same object again afterwards.</summary>
-        public void Destroy() { loaded = false; }
+        /// <summary>Frees the ad: it loads no more, so the game makes a new one.</summary>
+        public void Destroy() { loaded = false; destroyed = true; }
     }
 }
