@@ -23,6 +23,7 @@ public class AdMob : MonoBehaviour {
 	 
 	private static string _InterestitialId;
 	private static string _BannerId;
+	private static AdPosition _BannerPosition;
 	private static bool bannerLoader;
 	private static RepeatRequest _repeatRequestObj;
 	
@@ -38,6 +39,7 @@ public class AdMob : MonoBehaviour {
 		_InterestitialId = _Interestitial_iOS_Id;
 		_BannerId = _Banner_iOS_Id;
 		#endif
+		_BannerPosition = _bannerPosition;
 
 		RequestBanner();
 		RequestInterstitial();
@@ -48,7 +50,7 @@ public class AdMob : MonoBehaviour {
 	/// </summary>
 	public static void RequestBanner() {
 		if(_bannerView == null) {							
-			_bannerView = new BannerView(_BannerId, AdSize.Banner, AdPosition.Top);
+			_bannerView = new BannerView(_BannerId, AdSize.Banner, _BannerPosition);
 			_bannerView.OnAdLoaded += BannerViewOnOnAdLoaded;
 			_bannerView.OnAdFailedToLoad += BannerViewOnOnAdFailedToLoad;
 		}

@@ -71,7 +71,6 @@ public class AnimationController : MonoBehaviour {
                 
                 NeedCloseDoor = false;
             }
-            LevelController.GetLevelController()._generatedItemsCount = 0;
             if (tmp.Count >= GameController.current.ingredientsObjects.Count - LevelController.GetLevelController()._disabledIemsList.Count) {
                 if (LevelController.GetLevelController()._disabledIemsList.Count == 0) {
                     GameController.current.RunBaraboomAnimation();

@@ -59,7 +59,7 @@ public class kickstarterController : MonoBehaviour
 
         string url = string.Format("https://api.solvalio-games.com/smartBanner/?game={0}&os={1}&type=multiple&lang={2}", Application.identifier, platform, lang);
 
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
 
         yield return www;
 
@@ -80,6 +80,12 @@ public class kickstarterController : MonoBehaviour
                 frequency *= 60;
 
             GlobalController.current.delayBetweenInterstitialAd = frequency;
+        }
+
+        if (!doc.root.values.ContainsKey("image") || !doc.root.values.ContainsKey("actionUrl"))
+        {
+            kickstarterCorout = null;
+            yield break;
         }
 
         byte[] bytes = System.Convert.FromBase64String(doc.root.values["image"].AsString());

@@ -158,7 +158,7 @@ public class LevelController : MonoBehaviour
 
     public void Generator(ref int firstId, ref int secondId)
     {
-        firstId = Random.Range(0 , _ingredientsObjects.Count - 1);
+        firstId = Random.Range(0 , _ingredientsObjects.Count);
         List<string> firstColumnList = _TableItems[firstId].GetRange(0, _ingredientsObjects.Count);
         List<string> selectedItems = GetAvailableItemsList(firstId, firstColumnList);
 
@@ -169,7 +169,7 @@ public class LevelController : MonoBehaviour
     bool Generator()
     {
 
-        int firstId = Random.Range(0 , _ingredientsObjects.Count - 1);
+        int firstId = Random.Range(0 , _ingredientsObjects.Count);
         List<string> firstColumnList = _TableItems[firstId].GetRange(0, _ingredientsObjects.Count);
         List<string> selectedItems = GetAvailableItemsList(firstId, firstColumnList);
         

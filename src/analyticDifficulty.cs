@@ -51,7 +51,7 @@ public class analyticDifficulty : MonoBehaviour {
 #endif
         int randomChanse = UnityEngine.Random.Range(0,100);
         string url = String.Format("http://api.game-studio.example/banner/complexity/?game={0}&os={1}&var={2}", Application.identifier,platform, randomChanse);
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
         if(www.text != "no" && !string.IsNullOrEmpty(www.text)){
             try{

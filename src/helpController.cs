@@ -439,7 +439,7 @@ public class helpController : MonoBehaviour
 
     public void setWaitText()
     {
-        var time = $"{startTime.Minutes}:" + $"{startTime.Seconds}";
+        var time = $"{startTime.Minutes}:" + $"{startTime.Seconds:00}";
         waitText.text = time;
     }
 

@@ -104,6 +104,7 @@ public class item : MonoBehaviour
     {
         // A cost of -1 marks a tile priced only by the text shown in _costReal.
         cost = -1;
+        strCost = val;
          _costReal.text= val;
     }
 

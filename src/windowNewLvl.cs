@@ -28,8 +28,7 @@ public class windowNewLvl : MonoBehaviour
         // The level is recreated before the scene switch is requested.
         LevelController.GetLevelController().recreateLvl();
         SceneManager.LoadScene("GameScene");
-        // Close plays the click sound again, so NewLvl plays it twice.
-        Close();
+        Destroy(gameObject);
         if(closeWindOnClose!=null)
         Destroy(closeWindOnClose);
     }

@@ -7,7 +7,7 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
@@ -55,5 +55,8 @@ namespace UnityEngine
             }
             Engine.Record("www: GET " + url + " -> " + status);
         }
+
+        /// <summary>The request is over by the time the constructor returns, so nothing is left to free.</summary>
+        public void Dispose() { }
     }
 }
