@@ -64,14 +64,14 @@ public class AnimationController : MonoBehaviour {
 		if(GameController.current._state == GameController.GameState.Default){
 			GameController.current._activeItem.GetComponent<Cell>().ActivateItem();	
 			GameController.current._activeItem.GetComponent<Cell>().incrementCount();
-			List<GameObject> tmp = LevelController.GetLevelController()._cells.Where(t => { bool f = true; return t.GetComponent<Cell>()._isEmpty == f; }).ToList();
+			List<GameObject> filledCells = LevelController.GetLevelController()._cells.Where(t => t.GetComponent<Cell>()._isEmpty).ToList();
             LevelController.GetLevelController()._generatedItemsCount++;
             if (LevelController.GetLevelController()._generatedItemsCount == 1 && MenuScene._levelNumber == MenuScene.LevelNumber.Level2 && Random.Range(0, 999999) % 2 == 1) {
                 GameController.current.createItemObject(true);
                 
                 NeedCloseDoor = false;
             }
-            if (tmp.Count >= GameController.current.ingredientsObjects.Count - LevelController.GetLevelController()._disabledIemsList.Count) {
+            if (filledCells.Count >= GameController.current.ingredientsObjects.Count - LevelController.GetLevelController()._disabledIemsList.Count) {
                 if (LevelController.GetLevelController()._disabledIemsList.Count == 0) {
                     GameController.current.RunBaraboomAnimation();
                     NeedCloseDoor = false;

@@ -72,8 +72,7 @@ public class CSVParser : MonoBehaviour
         for (int res = 1; res < lastIndex && counterArchived < 18; res++) {
             for (int to = 0; to < res; to++)
             {
-                int tableP = 0;
-                tableP = int.Parse(tableR[VisitedItem[res]][VisitedItem[to]]);
+                int tableP = int.Parse(tableR[VisitedItem[res]][VisitedItem[to]]);
                 if (tableP >= 0 && allFalse[tableP] == true)
                 {
                     VisitedItem[lastIndex++] = tableP;

@@ -57,10 +57,8 @@ public class CauldronController : MonoBehaviour
 
         Vector2 cauldron_item_size = currentCauldronItem.GetComponent<RectTransform>().rect.size;
 
-        float scaleY = 1, scaleX = 1;
-
-        scaleY = parentCauldronItemSize / size.y;
-        scaleX = parentCauldronItemSize / size.x;
+        float scaleY = parentCauldronItemSize / size.y;
+        float scaleX = parentCauldronItemSize / size.x;
 
         currentCauldronItem.GetComponent<RectTransform>().sizeDelta *= Mathf.Min(scaleX, scaleY);
     }

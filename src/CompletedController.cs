@@ -51,8 +51,7 @@ public class CompletedController : MonoBehaviour
     {
         MusicSoundController.current.PlaySound(MusicSoundController.current.clickBtn);
         string currentGoing;
-        string androidLink = string.Empty;
-        androidLink = GlobalController.current.androidGameLink;
+        string androidLink = GlobalController.current.androidGameLink;
         NativeShare ns = new NativeShare();
         switch (MenuScene._levelNumber)
         {

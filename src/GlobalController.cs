@@ -42,7 +42,7 @@ public class GlobalController : MonoBehaviour {
             PlayerPrefs.SetString(firstRunData, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
         DateTime firstRun = Convert.ToDateTime(PlayerPrefs.GetString(firstRunData), CultureInfo.InvariantCulture);
-        if (DateTime.Now - firstRun < new TimeSpan(delayAdsFirst * 10000000L))
+        if (DateTime.Now - firstRun < new TimeSpan(delayAdsFirst * TimeSpan.TicksPerSecond))
             return -1;
         if (DateTime.Now - firstRun < TimeSpan.FromMinutes(delayOneDay))
             return delayBetweenInterstitialAd * 2;

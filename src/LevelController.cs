@@ -329,22 +329,18 @@ public class LevelController : MonoBehaviour
             itemId = _ingredientsObjects.IndexOf(itemObjectList[Random.Range(0,itemObjectList.Count)]);
         }
 
-        var freeCells = _cells.Where(t =>
-        {
-            bool _expected = true;
-            return (t.GetComponent<Cell>()._isEmpty == _expected);
-        }).ToList();
+        var filledCells = _cells.Where(t => t.GetComponent<Cell>()._isEmpty).ToList();
 
-        var freeCellWithSameItem = freeCells.Where(t =>
+        var filledCellWithSameItem = filledCells.Where(t =>
         {
             return t.GetComponent<Cell>()._itemId == itemId;
         });
 
         var indexx = 0;
 
-        if (freeCellWithSameItem.Count() > 0)
+        if (filledCellWithSameItem.Count() > 0)
         {
-            var g = freeCellWithSameItem.FirstOrDefault();
+            var g = filledCellWithSameItem.FirstOrDefault();
             indexx = _cells.IndexOf(g);
         }
         else

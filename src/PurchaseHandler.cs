@@ -153,14 +153,12 @@ public class PurchaseHandler : MonoBehaviour, IStoreListener {
 
             if (prod != null)
             {
-                string mprice = string.Empty;
                 if (prod.metadata.localizedPrice <= 0.01M)
                 {
                     return prod.metadata.localizedDescription;                    
                 }
 
-                mprice = prod.metadata.localizedPriceString;
-                return mprice;
+                return prod.metadata.localizedPriceString;
 
             } else
             {

@@ -220,7 +220,7 @@ public class helpController : MonoBehaviour
             string countHelpTime = PlayerPrefs.GetString("countHelp_Time");
             int lastTimeTimer = PlayerPrefs.GetInt("currSecNewHelp");
             DateTime old = Convert.ToDateTime(countHelpTime, CultureInfo.InvariantCulture);
-            var totalSec = (long)(System.DateTime.Now - old + new TimeSpan((MaxSecondNewHelpSec - lastTimeTimer) * 10000000L)).TotalSeconds;
+            var totalSec = (long)(System.DateTime.Now - old + new TimeSpan((MaxSecondNewHelpSec - lastTimeTimer) * TimeSpan.TicksPerSecond)).TotalSeconds;
 
             Debug.LogError("lastTimeTimer:" + (MaxSecondNewHelpSec - lastTimeTimer));
             Debug.LogError("totalSec:" + totalSec);
@@ -234,19 +234,19 @@ public class helpController : MonoBehaviour
                 if (_countHelp > countMaxHelp)
                 {
                     _countHelp = countMaxHelp;
-                    startTime = new TimeSpan(MaxSecondNewHelpSec * 10000000L);
+                    startTime = new TimeSpan(MaxSecondNewHelpSec * TimeSpan.TicksPerSecond);
                     wait = true;
 
                 }
                 else
                 {
                     //Кол-во секунд от старого запуска
-                    startTime = new TimeSpan((int)(MaxSecondNewHelpSec - (totalSec % MaxSecondNewHelpSec)) * 10000000L); //берем вр остатак и вычетаем 
+                    startTime = new TimeSpan((int)(MaxSecondNewHelpSec - (totalSec % MaxSecondNewHelpSec)) * TimeSpan.TicksPerSecond); //берем вр остатак и вычетаем 
                 }
             }
             else
             {
-                startTime = new TimeSpan(MaxSecondNewHelpSec * 10000000L);
+                startTime = new TimeSpan(MaxSecondNewHelpSec * TimeSpan.TicksPerSecond);
                 wait = true;
             }
 
@@ -269,7 +269,7 @@ public class helpController : MonoBehaviour
         if (countHelp > 0)
         {
             if(countHelp>=countMaxHelp)
-                startTime = new TimeSpan(MaxSecondNewHelpSec * 10000000L);
+                startTime = new TimeSpan(MaxSecondNewHelpSec * TimeSpan.TicksPerSecond);
             useHelp();
         }
         else
@@ -390,7 +390,7 @@ public class helpController : MonoBehaviour
 
             if (!wait)
             {
-                startTime = startTime.Subtract(new TimeSpan(1 * 10000000L));
+                startTime = startTime.Subtract(new TimeSpan(TimeSpan.TicksPerSecond));
                 if (startTime <= TimeSpan.Zero)
                 {
 
@@ -402,7 +402,7 @@ public class helpController : MonoBehaviour
                         setCountHelp(countHelp + 1);
                     }
 
-                    startTime = new TimeSpan(MaxSecondNewHelpSec * 10000000L);
+                    startTime = new TimeSpan(MaxSecondNewHelpSec * TimeSpan.TicksPerSecond);
                 }
                 else
                 {

@@ -32,12 +32,8 @@ public class purchaseWindow : MonoBehaviour {
     else {
       Debug.Log("closeEventHendler null");
     }
-    var cells = LevelController.GetLevelController()._cells.Where(t => 
-    {
-      bool isempty = true; 
-      return t.GetComponent<Cell>()._isEmpty == isempty;
-    }).Count();
-    if (cells >= GameController.current.ingredientsObjects.Count - LevelController.GetLevelController()._disabledIemsList.Count)
+    var filledCellsCount = LevelController.GetLevelController()._cells.Where(t => t.GetComponent<Cell>()._isEmpty).Count();
+    if (filledCellsCount >= GameController.current.ingredientsObjects.Count - LevelController.GetLevelController()._disabledIemsList.Count)
     {
       if(LevelController.GetLevelController()._disabledIemsList.Count == 0)
       {

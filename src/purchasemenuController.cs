@@ -55,7 +55,7 @@ public class purchasemenuController : MonoBehaviour {
   private int costTip25Lvl2_3 = 75;
 
   public void OnDestroy() {
-    coinsController.Instance().DelOnCountCointChange(new coinsController.countCointsChangedHendler(changeCointText));
+    coinsController.Instance().DelOnCountCointChange(changeCointText);
   }
 
   public void Start() {
@@ -85,7 +85,7 @@ public class purchasemenuController : MonoBehaviour {
       }
     }
 
-    coinsController.Instance().AddOnCountCointChenged(new coinsController.countCointsChangedHendler(changeCointText));
+    coinsController.Instance().AddOnCountCointChenged(changeCointText);
     coinsController.Instance().OnCountCointChange();
 
     FillItem();
@@ -161,7 +161,6 @@ public class purchasemenuController : MonoBehaviour {
       if (countItem[newItem.getId()] <= 0)   //проверяем на кол-во
         return;
 
-      int b = newItem.getCost();
       if (newItem.getCost() <= coinsController.Instance().getCoint()) {
         addItemToCells(newItem.getId(), newItem.getCount(), _gameMod == gameMod.limetedItem);
         coinsController.Instance().DelCoint(newItem.getCost());
@@ -261,11 +260,11 @@ public class purchasemenuController : MonoBehaviour {
         newItem.setId(cointStructBuf.idPrefabOrder);
         newItem.setCount(cointStructBuf.count);
         switch (newItem.getTypeItemObj()) {
-          case global::item.typeItem.Tip:
+          case item.typeItem.Tip:
             newItem.setCost(getCostTipsByPrefabId(cointStructBuf.idPrefabOrder));
             newItem.SetOnclick(ClickTips);
             break;
-          case global::item.typeItem.coin:
+          case item.typeItem.coin:
             newItem.SetOnclick(ClickCellCoin);
 
 						//покупаем.
@@ -285,7 +284,7 @@ public class purchasemenuController : MonoBehaviour {
     foreach (var itemPoints in ScrollControllerItem.FillContent()) {
 
       item newItem = itemPoints.GetComponentInChildren<item>();
-      newItem.setTypeItemObj(global::item.typeItem.Tip);
+      newItem.setTypeItemObj(item.typeItem.Tip);
 
       //лимитный режим ставит x2 для первых двух
       if (_gameMod == gameMod.limetedItem) {

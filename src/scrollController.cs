@@ -70,8 +70,7 @@ public class scrollController : MonoBehaviour
         contentScroll.transform.localPosition = new Vector2(contentScroll.transform.localPosition.x - viewWidht + space, contentScroll.transform.localPosition.y);
 
         //контроль правого конца позиции.
-        float minPos;
-          minPos = -contentScroll.GetComponent<RectTransform>().rect.width + viewWidht;
+        float minPos = -contentScroll.GetComponent<RectTransform>().rect.width + viewWidht;
 
         if (contentScroll.transform.localPosition.x  < minPos) {
             contentScroll.transform.localPosition = new Vector2(minPos, contentScroll.transform.localPosition.y);
@@ -132,11 +131,11 @@ public class scrollController : MonoBehaviour
             //тут два типа item- один тип coin, 
             bufItemsObject = null;
             if (isCoin(itemsObjects[i])) {
-                bufItem.GetComponent<item>().setTypeItemObj(global::item.typeItem.coin);
+                bufItem.GetComponent<item>().setTypeItemObj(item.typeItem.coin);
                 bufItemsObject = Instantiate(itemsObjects[i]);
             } else
             if (isTip(itemsObjects[i])) {
-                bufItem.GetComponent<item>().setTypeItemObj(global::item.typeItem.Tip);
+                bufItem.GetComponent<item>().setTypeItemObj(item.typeItem.Tip);
                 bufItemsObject = Instantiate(itemsObjects[i]);
             } else
             {
