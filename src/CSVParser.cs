@@ -16,9 +16,9 @@ public class CSVParser : MonoBehaviour
 
     public static List<List<string>> ParseCSV()
     {
-        string m_text = (Resources.Load("tableItems2") as TextAsset).text;
+        string csvText = (Resources.Load("tableItems2") as TextAsset).text;
 
-        string[] content = m_text.Split('\n');
+        string[] content = csvText.Split('\n');
 
         List<string> namesItem = new List<string>();
         List<List<string>> _resultTable = new List<List<string>>();
@@ -28,14 +28,14 @@ public class CSVParser : MonoBehaviour
         {
             string parsingString = content[row];
             string[] cellInRow = parsingString.Trim().Split(';');   // получение строки в виде массива строк  
-            List<string> row_1 = new List<string>();
+            List<string> rowValues = new List<string>();
 
             for (int marker = 1; marker < cellInRow.Length; marker++)
             {
-                row_1.Add(cellInRow[marker]);
+                rowValues.Add(cellInRow[marker]);
             }
 
-            _resultTable.Add(row_1);
+            _resultTable.Add(rowValues);
 
             namesItem.Add(cellInRow[0]);
 
@@ -44,40 +44,40 @@ public class CSVParser : MonoBehaviour
         return _resultTable;
     }
 
-    public static bool CalaBalanceItem(int i1,int i2, List<int> aSI) {
+    public static bool CalaBalanceItem(int i1,int i2, List<int> disabledItems) {
         int[] VisitedItem = new int[24];
-        bool[] allFalse = new bool[24];
+        bool[] notVisited = new bool[24];
 
 
         for (int z = 0; z < 24; z++)
         {
-            allFalse[z] = true;
+            notVisited[z] = true;
         }
 
         VisitedItem[0] = i1;
-        allFalse[i1] = false;
+        notVisited[i1] = false;
 
         VisitedItem[1] = i2;
-        allFalse[i2] = false;
+        notVisited[i2] = false;
 
-        for (int z = 0; z < aSI.Count; z++) {
-            allFalse[aSI[z]] = false;
+        for (int z = 0; z < disabledItems.Count; z++) {
+            notVisited[disabledItems[z]] = false;
         }
 
 
 
         int lastIndex = 2;
         int counterArchived = 5;
-        List<List<string>> tableR = ParseCSV();
+        List<List<string>> table = ParseCSV();
         for (int res = 1; res < lastIndex && counterArchived < 18; res++) {
             for (int to = 0; to < res; to++)
             {
-                int tableP = int.Parse(tableR[VisitedItem[res]][VisitedItem[to]]);
-                if (tableP >= 0 && allFalse[tableP] == true)
+                int resultId = int.Parse(table[VisitedItem[res]][VisitedItem[to]]);
+                if (resultId >= 0 && notVisited[resultId] == true)
                 {
-                    VisitedItem[lastIndex++] = tableP;
-                    allFalse[tableP] = false;
-                    if (tableP < 18)
+                    VisitedItem[lastIndex++] = resultId;
+                    notVisited[resultId] = false;
+                    if (resultId < 18)
                     {
                         counterArchived++;
                     }

@@ -168,11 +168,11 @@ public class GameController : MonoBehaviour
     
     public void unlockItem()
     {
-        List<GameObject> asd = LevelController.GetLevelController()._cells.Where(t => t.GetComponent<Cell>()._prefab == null).ToList();
-        int cellNumber = (LevelController.GetLevelController()._cells.IndexOf(asd.FirstOrDefault()));
+        List<GameObject> freeCells = LevelController.GetLevelController()._cells.Where(t => t.GetComponent<Cell>()._prefab == null).ToList();
+        int cellNumber = LevelController.GetLevelController()._cells.IndexOf(freeCells.FirstOrDefault());
         Debug.Log("UnlockedID" + _unlockedItem);
         LevelController.GetLevelController().createItem( _unlockedItem, cellNumber, 2, LevelController.GetLevelController()._isCountEnabled, true);
-        asd.FirstOrDefault().GetComponent<Cell>().ActivateItem();
+        freeCells.FirstOrDefault().GetComponent<Cell>().ActivateItem();
         _state = GameState.ReceivePrice;
         HelpHandController.current.DeactivateDragAndDropHelpHend();
         CandieController.getController().activateCandie();

@@ -184,25 +184,25 @@ public class LevelController : MonoBehaviour
 
         var pool = temp.Where(t => t != firstId && t != secondId).ToList();
 
-        List<int> secondList = new List<int>();
+        List<int> disabledItems = new List<int>();
 
         for (int i = 0; i < _disabledCount; i++)
         {
-            secondList.Insert(i,-2);
+            disabledItems.Insert(i,-2);
         }
 
         for (int i = 0; i < _disabledCount; i++)
         {
-            var dList = pool.Where(t => t != firstId && t != secondId).ToList().Except(secondList).ToList(); 
-            secondList[i] = dList[Random.Range(0, dList.Count)];
+            var dList = pool.Where(t => t != firstId && t != secondId).ToList().Except(disabledItems).ToList(); 
+            disabledItems[i] = dList[Random.Range(0, dList.Count)];
                 
         }
         
-        if(CSVParser.CalaBalanceItem(firstId, secondId , secondList))
+        if(CSVParser.CalaBalanceItem(firstId, secondId , disabledItems))
         {
             _firstId = firstId;
             _secondId = secondId;
-            _disabledIemsList = secondList;
+            _disabledIemsList = disabledItems;
             return true;
         }
         return false;
@@ -336,21 +336,21 @@ public class LevelController : MonoBehaviour
             return t.GetComponent<Cell>()._itemId == itemId;
         });
 
-        var indexx = 0;
+        var cellIndex = 0;
 
         if (filledCellWithSameItem.Count() > 0)
         {
-            var g = filledCellWithSameItem.FirstOrDefault();
-            indexx = _cells.IndexOf(g);
+            var cell = filledCellWithSameItem.FirstOrDefault();
+            cellIndex = _cells.IndexOf(cell);
         }
         else
         {
-            var g = _cells.Where(t =>
+            var cell = _cells.Where(t =>
             {
                 return t.GetComponent<Cell>()._isEmpty == false;
             }).ToList().FirstOrDefault();
 
-            indexx = _cells.IndexOf(g);
+            cellIndex = _cells.IndexOf(cell);
         }
 
 
@@ -358,7 +358,7 @@ public class LevelController : MonoBehaviour
         {
             if (!_disabledIemsList.Contains(itemId))
             {
-                return createItem(itemId, indexx, 0, _isCountEnabled, true);
+                return createItem(itemId, cellIndex, 0, _isCountEnabled, true);
             }
             return null;
         }
@@ -371,7 +371,7 @@ public class LevelController : MonoBehaviour
         }
         else
         {
-            return _cells[indexx].GetComponent<Cell>()._prefab;
+            return _cells[cellIndex].GetComponent<Cell>()._prefab;
         }
     }
 

@@ -344,9 +344,9 @@ public class helpController : MonoBehaviour
         setCountHelp(countHelp - 1);
         wait = false;
         int[] shelf = LevelController.GetLevelController()._cells.Where(x => x.GetComponent<Cell>()._isEmpty).Select(x => x.GetComponent<Cell>()._itemId).ToArray();
-        int[] cellAndCount = LevelController.GetLevelController()._disabledIemsList.ToArray();
+        int[] disabledItems = LevelController.GetLevelController()._disabledIemsList.ToArray();
         int cauldron = CauldronController._controller.cauldronIsEmpty() ? -2 : CauldronController._controller._firstItemId;
-        pathToNewItem = LevelController.GetLevelController().getIdIngredient(shelf, cellAndCount, cauldron);
+        pathToNewItem = LevelController.GetLevelController().getIdIngredient(shelf, disabledItems, cauldron);
 
         if (pathToNewItem.Length > 0)
         {

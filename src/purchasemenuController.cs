@@ -94,13 +94,13 @@ public class purchasemenuController : MonoBehaviour {
   }
   public void addItemToCells(int itemId, int count, bool limit) {
     int i = 0;
-    GameObject b;
+    GameObject cell;
 
-    b = LevelController.GetLevelController()._cells.FirstOrDefault(x => x.GetComponent<Cell>()._itemId == itemId);
-    if (b == null)   //если нет в этой ячейке объекта с данным id , то выбераем любую свободную ячейку.
-      b = LevelController.GetLevelController()._cells.FirstOrDefault(x => x.GetComponent<Cell>()._prefab == null);
+    cell = LevelController.GetLevelController()._cells.FirstOrDefault(x => x.GetComponent<Cell>()._itemId == itemId);
+    if (cell == null)   //если нет в этой ячейке объекта с данным id , то выбераем любую свободную ячейку.
+      cell = LevelController.GetLevelController()._cells.FirstOrDefault(x => x.GetComponent<Cell>()._prefab == null);
 
-    i = LevelController.GetLevelController()._cells.IndexOf(b);  // distIndex проверка
+    i = LevelController.GetLevelController()._cells.IndexOf(cell);  // distIndex проверка
 
     // order.
     LevelController.GetLevelController().createItem(
