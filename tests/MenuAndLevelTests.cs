@@ -19,7 +19,7 @@ public class MenuAndLevelTests
 
     static LevelController Level { get { return LevelController.GetLevelController(); } }
 
-    // ---- jobs
+    // ---- the menu and each level played through
 
     [Fact]
     public void MainMenuOpensLevelsSettingsPremiumPromoAndMoreGames()
@@ -165,7 +165,7 @@ public class MenuAndLevelTests
         Assert.DoesNotContain("exception:", happened);
     }
 
-    // ---- rules
+    // ---- level locks, the balanced start and texts
 
     [Fact]
     public void ALockedLevelIsRefusedEvenWithASave()

@@ -65,7 +65,7 @@ public class ShopAndServiceTests
 
     static int Tips() { return GameController.current.getHelpController().getCountHelp(); }
 
-    // ---- one test a job
+    // ---- tips, the shop, purchases, ads and promos as a player meets them
 
     [Fact]
     public void StickSpendsATipLightsThePairStepByStepAndTheTipComesBackAfter360Seconds()
@@ -211,7 +211,7 @@ public class ShopAndServiceTests
         Assert.DoesNotContain("exception:", output);
     }
 
-    // ---- rules the jobs rest on
+    // ---- prices, candles, tip times, ad delays, premium and the no-internet notice
 
     [Theory]
     [InlineData(1, "0:- 1:1 4:- 15:- tips:4,7,15", 9, "3:item1x999", "-")]
