@@ -14,10 +14,7 @@ public class localizationControllerObj : MonoBehaviour
     {
         for (int i=0;i<listTexts.Count;i++)
         {
-           localizationController instance= localizationController.instance();
-           localizationController.keyText kt= listTexts[i];
-           localizationController.text val=instance.GetText(kt.key);
-           val.Set(listTexts[i]._texUI);
+           localizationController.instance().GetText(listTexts[i].key).Set(listTexts[i]._texUI);
         }
     }
 
