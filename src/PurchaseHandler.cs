@@ -153,12 +153,14 @@ public class PurchaseHandler : MonoBehaviour, IStoreListener {
 
             if (prod != null)
             {
+                string mprice = string.Empty;
                 if (prod.metadata.localizedPrice <= 0.01M)
                 {
                     return prod.metadata.localizedDescription;                    
                 }
 
-                return prod.metadata.localizedPriceString;
+                mprice = prod.metadata.localizedPriceString;
+                return mprice;
 
             } else
             {
